@@ -149,14 +149,7 @@ namespace IEDiagEXE
                 return null;
             }
 
-            if (strFilenameFullPath.IndexOf('\\') >= 0)
-            {
-                strFilenameOnly = strFilenameFullPath.Substring(strFilenameFullPath.LastIndexOf('\\') + 1);
-            }
-            else
-            {
-                strFilenameOnly = strFilenameFullPath;
-            }
+            strFilenameOnly = Path.GetFileName(strFilenameFullPath);
 
             retval = new XSLTInfo(strFilenameOnly + "  (" + strFilenameFullPath + ")", strFilenameFullPath, XSLTINFO_TYPE.File);
 
@@ -181,7 +174,7 @@ namespace IEDiagEXE
             // Add any XSLs in the current app folder
             //
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            String strLocalFolder = executingAssembly.Location.Substring(0, executingAssembly.Location.LastIndexOf('\\'));
+            String strLocalFolder = Path.GetDirectoryName(executingAssembly.Location);
 
             // Get the XSL files only in this directory
             String[] strFiles = Directory.GetFiles(strLocalFolder, "*.xsl?");

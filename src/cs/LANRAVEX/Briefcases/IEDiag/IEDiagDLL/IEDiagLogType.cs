@@ -1,0 +1,11 @@
+namespace IEDiagDLL
+{
+    /// <summary>
+    /// The form of an IEDiag logfile
+    /// </summary>
+    public enum IEDiagLogType
+    {
+        XML,
+        TXT
+    }
+}
