@@ -224,8 +224,9 @@ namespace IEDiagEXE
             switch (logType)
             {
                 case IEDiagLogType.XML:
+                case IEDiagLogType.TXT:
                     {
-                        if (false == ShowXMLLogFile(strLogFileName))
+                        if (false == (IEDiagLogType.XML == logType ? ShowXMLLogFile(strLogFileName) : ShowTXTLogFile(strLogFileName)))
                         {
                             MessageBox.Show("Failed to load file:" + strLogFileName, "Error loading Logfile", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bRetVal = false;

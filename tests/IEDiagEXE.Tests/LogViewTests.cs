@@ -1,0 +1,42 @@
+using System.IO;
+using Xunit;
+
+namespace IEDiagEXE.Tests
+{
+    public class LogViewTests
+    {
+        [Fact]
+        public void AnXMLLogShowsRawInTheBrowserInTenPointText()
+        {
+            ReportWindow window = new ReportWindow(Path.Combine("data", "sample.xml"));
+
+            window.WaitForPage("<Zone ID=\"4\" Name=\"Restricted sites\" Level=\"High\"/>");
+            ReportWindow.WaitFor(() => "font-size:10pt" == window.Browser.Document.Body.Style);
+            window.Form.Close();
+        }
+
+        [Fact]
+        public void ATextLogShowsRawInTheBrowser()
+        {
+            string path = Path.GetTempFileName() + ".txt";
+            File.WriteAllText(path, "IEDiag log\nmshtml.dll 7.0.6000.16414");
+            ReportWindow window = new ReportWindow(path);
+
+            window.WaitForPage("IEDiag log\nmshtml.dll 7.0.6000.16414");
+            window.Form.Close();
+        }
+
+        [Fact]
+        public void AMalformedXMLLogGivesTheErrorBox()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<IEDiagLog><AddOns></IEDiagLog>");
+            ReportWindow window = null;
+
+            string strMessage = ReportWindow.AnswerMessageBox("Error loading Logfile", () => window = new ReportWindow(path));
+
+            Assert.Equal("Failed to load file:" + path, strMessage);
+            window.Form.Close();
+        }
+    }
+}
