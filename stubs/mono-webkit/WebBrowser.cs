@@ -6,7 +6,6 @@
 // NotSupportedException.
 using System;
 using System.IO;
-using System.Text;
 using System.Windows.Forms;
 using Mono.WebBrowser;
 using Mono.WebBrowser.DOM;
@@ -66,7 +65,7 @@ namespace Mono.WebKit
 
         public void Render(byte[] data)
         {
-            Show(Encoding.UTF8.GetString(data));
+            Show(new StreamReader(new MemoryStream(data)).ReadToEnd()); // as a browser reads it: a byte order mark is dropped
         }
 
         private void Show(string text)

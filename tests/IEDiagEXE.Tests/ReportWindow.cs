@@ -83,6 +83,24 @@ namespace IEDiagEXE.Tests
             Assert.True(bAnswered, "no window \"" + strTitle + "\" opened");
         }
 
+        /// <summary>Presses Load... and, in the file dialog it opens, types the path and presses Open</summary>
+        public void LoadXSLT(string path)
+        {
+            Answer("Open XSL Format File", dialog =>
+            {
+                foreach (Control control in dialog.Controls)
+                {
+                    if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+                        control.Text = path;
+                }
+                foreach (Control control in dialog.Controls)
+                {
+                    if (control is Button && control.Text == "Open")
+                        ((Button)control).PerformClick();
+                }
+            }, () => Click("btnLoadXSLT"));
+        }
+
         /// <summary>Does the action, presses OK on the message box it opens, and returns the box's text</summary>
         public static string AnswerMessageBox(string strTitle, Action action)
         {

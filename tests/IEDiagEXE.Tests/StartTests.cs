@@ -31,5 +31,24 @@ namespace IEDiagEXE.Tests
             Assert.Empty(window.Find<ComboBox>("cboxListOfXSLTs").Items);
             window.Form.Close();
         }
+
+        [Fact]
+        public void XSLFilesBesideTheProgramAreListedAfterTheBuiltInReports()
+        {
+            string path = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "Beside.xsl");
+            File.WriteAllText(path, "");
+            try
+            {
+                ReportWindow window = new ReportWindow(Path.Combine("data", "sample.xml"));
+                ComboBox formats = window.Find<ComboBox>("cboxListOfXSLTs");
+
+                Assert.Equal("Beside.xsl  (" + path + ")", formats.GetItemText(formats.Items[5]));
+                window.Form.Close();
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
