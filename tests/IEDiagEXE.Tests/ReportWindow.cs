@@ -83,6 +83,16 @@ namespace IEDiagEXE.Tests
             Assert.True(bAnswered, "no window \"" + strTitle + "\" opened");
         }
 
+        /// <summary>Presses the button of the dialog that bears the text</summary>
+        private static void Press(Form dialog, string strText)
+        {
+            foreach (Control control in dialog.Controls)
+            {
+                if (control is Button && control.Text == strText)
+                    ((Button)control).PerformClick();
+            }
+        }
+
         /// <summary>Presses Load... and, in the file dialog it opens, types the path and presses Open</summary>
         public void LoadXSLT(string path)
         {
@@ -93,11 +103,7 @@ namespace IEDiagEXE.Tests
                     if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
                         control.Text = path;
                 }
-                foreach (Control control in dialog.Controls)
-                {
-                    if (control is Button && control.Text == "Open")
-                        ((Button)control).PerformClick();
-                }
+                Press(dialog, "Open");
             }, () => Click("btnLoadXSLT"));
         }
 
@@ -109,11 +115,7 @@ namespace IEDiagEXE.Tests
             {
                 // Mono's message box draws its text itself, from this field
                 strMessage = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-                foreach (Control control in box.Controls)
-                {
-                    if (control is Button && control.Text == "OK")
-                        ((Button)control).PerformClick();
-                }
+                Press(box, "OK");
             }, action);
             return strMessage;
         }
