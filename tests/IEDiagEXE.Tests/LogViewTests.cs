@@ -1,4 +1,5 @@
 using System.IO;
+using System.Windows.Forms;
 using Xunit;
 
 namespace IEDiagEXE.Tests
@@ -16,13 +17,18 @@ namespace IEDiagEXE.Tests
         }
 
         [Fact]
-        public void ATextLogShowsRawInTheBrowser()
+        public void ATextLogShowsRawInTheBrowserAndFormattingItGivesTheErrorBox()
         {
             string path = Path.GetTempFileName() + ".txt";
             File.WriteAllText(path, "IEDiag log\nmshtml.dll 7.0.6000.16414");
             ReportWindow window = new ReportWindow(path);
 
             window.WaitForPage("IEDiag log\nmshtml.dll 7.0.6000.16414");
+
+            // A text log is no XML to format
+            window.Find<ComboBox>("cboxListOfXSLTs").SelectedIndex = 3;
+            string strMessage = ReportWindow.AnswerMessageBox("Failed to apply transform", () => window.Click("btnApplyXSL"));
+            Assert.StartsWith("Failed to apply transform \"Files\"", strMessage);
             window.Form.Close();
         }
 

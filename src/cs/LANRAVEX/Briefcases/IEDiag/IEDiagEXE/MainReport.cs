@@ -342,7 +342,15 @@ namespace IEDiagEXE
             if (null == OutputStream)
                 return false;
 
-            myXslTransform.Transform(m_strLogFileName, null, OutputStream);
+            try
+            {
+                myXslTransform.Transform(m_strLogFileName, null, OutputStream);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Failed to apply transform \"" + strFriendlyName + "\"\n(invalid logfile?)", "Failed to apply transform", MessageBoxButtons.OK);
+                return false;
+            }
             OutputStream.Seek(0, SeekOrigin.Begin); // Rewind the stream
 
             objMainReportBrowser.DocumentStream = OutputStream;
