@@ -301,9 +301,9 @@ namespace IEDiagEXE
             openFileDialog.FilterIndex = 1;
             openFileDialog.FileName = "";
 
-            DialogResult HResult = openFileDialog.ShowDialog();
+            DialogResult dialogResult = openFileDialog.ShowDialog();
 
-            if (DialogResult.OK == HResult)
+            if (DialogResult.OK == dialogResult)
             {
                 String strFileName = openFileDialog.FileName;
 
@@ -477,8 +477,7 @@ namespace IEDiagEXE
 
         private void objMainReportBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            String szStyle = "font-size:10pt";
-            objMainReportBrowser.Document.Body.Style = szStyle;
+            objMainReportBrowser.Document.Body.Style = "font-size:10pt";
         }
 
         /// <summary>
