@@ -28,7 +28,7 @@ namespace IEDiagEXE.Tests
             // A text log is no XML to format
             window.Find<ComboBox>("cboxListOfXSLTs").SelectedIndex = 3;
             string strMessage = ReportWindow.AnswerMessageBox("Failed to apply transform", () => window.Click("btnApplyXSL"));
-            Assert.StartsWith("Failed to apply transform \"Files\"", strMessage);
+            Assert.Equal("Failed to apply transform \"Files\"\n(invalid logfile?)", strMessage);
             window.Form.Close();
         }
 
